@@ -1,0 +1,4 @@
+namespace DeviceControl.DataAccess.Command {
+	class GroupInfoListRequestCommand : CommandBase {
+	}
+}

@@ -1,0 +1,10 @@
+using DeviceControl.Common.Validate;
+
+namespace DeviceControl.DataAccess.Command {
+	class MicRemoveRequestCommand : CommandBase {
+		[ValidateAttribute.NotBlank("eID_0000")]
+		public int? m_unit_id { get; set; }
+		[ValidateAttribute.NotBlank("eID_0000")]
+		public int? mic_no { get; set; }
+	}
+}

@@ -1,0 +1,5 @@
+namespace DeviceControl.DataAccess.Command {
+	class ResetDataStatusCommand : CommandBase {
+       	public int paramCommandId1 { get; set; }
+	}
+}

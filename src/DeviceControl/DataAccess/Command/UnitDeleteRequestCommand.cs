@@ -1,0 +1,8 @@
+using DeviceControl.Common.Validate;
+
+namespace DeviceControl.DataAccess.Command {
+	class UnitDeleteRequestCommand : CommandBase {
+		[ValidateAttribute.NotBlank("eID_0000")]
+		public int? m_unit_id { get; set; }
+	}
+}

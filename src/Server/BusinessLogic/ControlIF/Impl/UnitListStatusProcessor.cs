@@ -1,0 +1,42 @@
+namespace DeviceControl.BusinessLogic.ControlIF.Impl
+{
+    using DeviceControl.DataAccess;
+    using DeviceControl.DataAccess.Command;
+    using DeviceControl.Device;
+
+    internal class UnitListStatusProcessor : IAsyncWithTimer_StopProcessor
+    {
+        private const long intervalConst = 1000L;
+        private CommandBase beginCommand;
+
+        public CommandBase BeginProcess(CommandBase message, IDbConnection connection, out long interval)
+        {
+            interval = intervalConst;
+            beginCommand = (CommandBase)message;
+            return new ResponseSuccessCommand();
+        }
+
+        public CommandBase DoNotify()
+        {
+            if (beginCommand == null)
+            {
+                return null;
+            }
+            else
+            {
+                return new ResponseSuccessCommand
+                {
+                    command = beginCommand.command,
+                    data = DeviceManager.GetDeviceListStatuse(),
+                };
+            }
+        }
+
+        public CommandBase EndProcess(CommandBase message, out long interval)
+        {
+            beginCommand = null;
+            interval = intervalConst;
+            return null;
+        }
+    }
+}
