@@ -27,7 +27,7 @@ namespace DeviceControl
                 Log.Debug("args.Length=" + args.Length);
                 rootPath = args[0];
                 dataDir = args[1];
-                rootPath = rootPath.Replace("\"","")+ "\\"+ dataDir;
+                rootPath = Path.Combine(rootPath.Replace("\"",""), dataDir);
                 Log.Debug("rootPath=" + rootPath);
                 if (!Directory.Exists(rootPath))
                 {

@@ -8,7 +8,6 @@ using System.Linq;
 /// </summary>
 namespace DeviceControl.DataAccess.Dao
 {
-    using System.Data;
 
     using DeviceControl.DataAccess.Dto;
 

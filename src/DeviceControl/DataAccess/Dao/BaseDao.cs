@@ -1,6 +1,5 @@
 namespace DeviceControl.DataAccess.Dao
 {
-    using System.Data;
 
     class BaseDao
     {

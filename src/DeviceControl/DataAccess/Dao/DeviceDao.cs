@@ -4,7 +4,6 @@ namespace DeviceControl.DataAccess.Dao
 {
     using System;
     using System.Collections.Generic;
-    using System.Data;
 
     class DeviceDao : BaseDao
     {
@@ -86,8 +85,8 @@ namespace DeviceControl.DataAccess.Dao
                 unit_info.password = dataReader["password"].ToString();
                 unit_info.password = DeviceControl.Common.SecurityUtil.PWDecryptByAES(
                     unit_info.password,
-                    "<AES_KEY>",
-                    "<AES_SALT>");
+                    "<SECRET_KEY>",
+                    "<PASSWORD_HASH>");
                 unit_info.exit_unit_count = Convert.ToInt32(dataReader["exit_unit_count"].ToString());
                 unit_info.unit_image_enable = Convert.ToInt32(dataReader["unit_image_enable"].ToString());
                 unit_info.unit_image = dataReader["unit_image"].ToString();

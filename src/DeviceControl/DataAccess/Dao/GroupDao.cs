@@ -5,7 +5,6 @@ namespace DeviceControl.DataAccess.Dao
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using System.Data;
     using System.Data.OleDb;
     using System.Linq;
 

@@ -21,7 +21,7 @@ namespace DeviceControl.DataAccess.Dto {
             m_unit_id = Convert.ToInt32(dataReader["m_unit_id"]);
             unit_name = dataReader["unit_name"].ToString();
             password = dataReader["password"].ToString();
-            password = SecurityUtil.PWDecryptByAES(password, "<AES_IV>", "<AES_KEY>");	// 画面表示時には復号化成功
+            password = SecurityUtil.PWDecryptByAES(password, "<SECRET_KEY>", "<PASSWORD_HASH>");	// 画面表示時には復号化成功
             ip_address = dataReader["ip_address"].ToString();
             subnet_mask = dataReader["subnet_mask"].ToString();
             default_gateway = dataReader["default_gateway"].ToString();

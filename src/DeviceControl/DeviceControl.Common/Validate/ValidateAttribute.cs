@@ -5,13 +5,13 @@ namespace DeviceControl.Common.Validate
     /// <summary>
     /// バリデータ基本属性
     /// </summary>
-    namespace ValidateAttribute
+    static class ValidateAttribute
     {
         /// <summary>
         /// バリデータ属性基本クラス
         /// </summary>
         [AttributeUsage(AttributeTargets.Property, AllowMultiple = true)]
-        class CommonValidateAttribute : Attribute
+        internal class CommonValidateAttribute : Attribute
         {
             /// <summary>
             /// バリデータ属性基本クラス
@@ -34,7 +34,7 @@ namespace DeviceControl.Common.Validate
         /// <summary>
         /// 数値レンジ属性
         /// </summary>
-        class NumberRangeAttribute : CommonValidateAttribute
+        internal class NumberRangeAttribute : CommonValidateAttribute
         {
             public NumberRangeAttribute(string messageId, object min, object max)
                 : base(messageId)
@@ -60,7 +60,7 @@ namespace DeviceControl.Common.Validate
         /// Not空
         /// </summary>
         [AttributeUsage(AttributeTargets.Property, AllowMultiple = true)]
-        class NotBlankAttribute : CommonValidateAttribute
+        internal class NotBlankAttribute : CommonValidateAttribute
         {
             public NotBlankAttribute(string messageId)
                 :base(messageId)
@@ -70,7 +70,7 @@ namespace DeviceControl.Common.Validate
         /// <summary>
         /// 文字列レンジ属性
         /// </summary>
-        class StringLengthAttribute : CommonValidateAttribute
+        internal class StringLengthAttribute : CommonValidateAttribute
         {
             public StringLengthAttribute(string messageId, int min, int max)
                 : base(messageId)
@@ -95,7 +95,7 @@ namespace DeviceControl.Common.Validate
         /// <summary>
         /// 文字列正規表現属性
         /// </summary>
-        class StringRegexAttribute : CommonValidateAttribute
+        internal class StringRegexAttribute : CommonValidateAttribute
         {
             public StringRegexAttribute(string messageId, string regex)
                 : base(messageId)

@@ -7,11 +7,8 @@ using System.Net;
 using DeviceControl.DataAccess;
 using DeviceControl.DataAccess.Command;
 using System.Linq;
-using DeviceControl.BusinessLogic.Common;
 using DeviceControl.Common;
 using System.Text.RegularExpressions;
-using DeviceControl.Properties;
-using DeviceControl.BusinessLogic.DBIF;
 using System.Management;
 
 namespace DeviceControl.BusinessLogic.ControlIF.Impl

@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using System.Reflection;
 
 using DeviceControl.Common.Util;
-using DeviceControl.DataAccess.Util;
 using DeviceControl.DataAccess.Command;
 using DeviceControl.DataAccess.Dto;
 

@@ -5,8 +5,6 @@ using System.Linq;
 using DeviceControl.Common;
 using DeviceControl.DataAccess.Command;
 
-using Npgsql;
-using NpgsqlTypes;
 
 using System.Data.SQLite;
 

@@ -3,10 +3,6 @@ using DeviceControl.BusinessLogic.ControlIF;
 using DeviceControl.DataAccess.Command;
 using DeviceControl.DataAccess.Dto;
 using DeviceControl.DataAccess;
-using ExclusiveControlData;
-using DeviceControl.Exclusive;
-using DeviceControl.BusinessLogic.NotifyClient;
-using DeviceControl.Util;
 using DeviceControl.Device;
 
 namespace DeviceControl.BusinessLogic.ControlIF.Impl
