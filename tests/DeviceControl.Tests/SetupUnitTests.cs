@@ -1,0 +1,86 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace DeviceControl.Tests
+{
+    /// <summary>
+    /// SetupUnit broadcasts: these run only inside the network namespace that tests/run makes, which
+    /// names its peer host (an address that answers ping) in DEVICECONTROL_TEST_PEER.
+    /// </summary>
+    public sealed class InTestNamespaceFactAttribute : FactAttribute
+    {
+        public InTestNamespaceFactAttribute()
+        {
+            if (Environment.GetEnvironmentVariable("DEVICECONTROL_TEST_PEER") == null)
+            {
+                Skip = "broadcasts: runs only inside the network namespace made by tests/run";
+            }
+        }
+    }
+
+    [Collection("server")]
+    public class SetupUnitTests
+    {
+        private const string UnitMac = "02-00-00-00-00-01";
+        private const string UnitAddress = "10.199.0.10";
+
+        private readonly ServerFixture server;
+
+        public SetupUnitTests(ServerFixture server)
+        {
+            this.server = server;
+        }
+
+        private static Process StartUnit()
+        {
+            Process unit = Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "setup-unit-standin"),
+                                                              UnitMac + " " + UnitAddress + " 255.255.255.0 10.199.0.1 80")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            });
+            Assert.StartsWith("settings type=static ip=" + UnitAddress + " ", unit.StandardOutput.ReadLine());
+            return unit;
+        }
+
+        private static object Setup(string address)
+        {
+            return new
+            {
+                orgipaddress = UnitAddress, clientMac = UnitMac, unitModelName = "CAM:DECT", iptype = "2", portnumber = "8080",
+                ipaddress = address, subnetmask = "255.255.0.0", defaultgatway = "10.199.0.254",
+                dnstype = "DnsManual", primarydns = "10.199.0.53", secondarydns = "10.199.0.54", checkFlg = "True"
+            };
+        }
+
+        [InTestNamespaceFact]
+        public void SetupUnitGivesTheUnitAStaticAddressAndLooksItUp()
+        {
+            using (Client client = new Client(server))
+            using (Process unit = StartUnit())
+            {
+                try
+                {
+                    Assert.Equal("ack", client.Call("SetupUnit", Setup("10.199.0.20"))["value"]);
+                    Assert.Equal("settings type=static ip=10.199.0.20 mask=255.255.0.0 gateway=10.199.0.254 dns=10.199.0.53,10.199.0.54 port=8080",
+                                 unit.StandardOutput.ReadLine());
+                }
+                finally
+                {
+                    unit.Kill();
+                }
+            }
+        }
+
+        [InTestNamespaceFact]
+        public void SetupUnitToAnAddressThatAnswersPingIsRefused()
+        {
+            using (Client client = new Client(server))
+            {
+                Assert.Equal("eID_0033", client.Call("SetupUnit", Setup(Environment.GetEnvironmentVariable("DEVICECONTROL_TEST_PEER")))["error_code"]);
+            }
+        }
+    }
+}
