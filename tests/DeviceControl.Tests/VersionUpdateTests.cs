@@ -95,8 +95,11 @@ namespace DeviceControl.Tests
             {
                 int unit = client.AddUnit(7504);
                 var request = new { m_unit_id = unit, object_category = Definition.VERSION_UPDATE.TARGET_MAIN, version_category = 0, object_list = new[] { 5 }, file_content = File(1000) };
-                Assert.Equal("ack", client.Call("VersionUpdate", request)["value"]);
-                Assert.Equal(new object[] { "nack" }, Progress(client));   // the unit has no main device 5
+                client.Send("request", "VersionUpdate", request);
+                // the answer and the failure notification race: take both, in either order
+                var answers = new[] { client.Next("VersionUpdate"), client.Next("VersionUpdate") }.ToDictionary(m => m["type"], m => m["value"]);
+                Assert.Equal("ack", answers["response"]);
+                Assert.Equal("nack", answers["notify"]);   // the unit has no main device 5
             }
         }
     }
