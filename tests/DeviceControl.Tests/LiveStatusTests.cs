@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using DeviceControl.BusinessLogic;
 using DeviceControl.DataAccess;
 using Xunit;
 
@@ -69,17 +68,7 @@ namespace DeviceControl.Tests
             using (Client client = new Client(server))
             {
                 int unit = client.AddUnit(7304);
-                ComWebApp.debugMode = true;
-                try
-                {
-                    client.Call("Console", new { m_unit_id = unit, command_str = "error on" }, "begin");
-                    client.Next("Console", 3000);
-                    client.Send("end", "Console");
-                }
-                finally
-                {
-                    ComWebApp.debugMode = false;
-                }
+                client.RunConsole(unit, "error on");
 
                 client.Call("ErrorNotify", null, "begin");
                 Dictionary<string, object> error = null;

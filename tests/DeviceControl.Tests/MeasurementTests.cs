@@ -20,22 +20,6 @@ namespace DeviceControl.Tests
             this.server = server;
         }
 
-        private static Dictionary<string, object> Console(Client client, int unit, string command)
-        {
-            ComWebApp.debugMode = true;
-            try
-            {
-                Assert.Equal("ack", client.Call("Console", new { m_unit_id = unit, command_str = command }, "begin")["value"]);
-                Dictionary<string, object> reply = client.Next("Console", 3000);
-                Assert.Equal("ack", client.Call("Console", null, "end")["value"]);
-                return reply;
-            }
-            finally
-            {
-                ComWebApp.debugMode = false;
-            }
-        }
-
         private static Dictionary<string, object> Pushed(Client client, string command)
         {
             return Client.Data(client.Next(command, 3000));
@@ -73,7 +57,7 @@ namespace DeviceControl.Tests
                 int unit = client.AddUnit(7403);
                 Assert.Equal("eID_Internal_Auth", client.Call("Console", new { m_unit_id = unit, command_str = "version" }, "begin")["error_code"]);
 
-                Assert.Contains("version 2.90R01", (string)Client.Data(Console(client, unit, "version"))["response_info"]);
+                Assert.Contains("version 2.90R01", (string)Client.Data(client.RunConsole(unit, "version"))["response_info"]);
 
                 ComWebApp.debugMode = true;
                 try
@@ -158,7 +142,7 @@ namespace DeviceControl.Tests
             using (Client client = new Client(server))
             {
                 int unit = client.AddUnit(7408);
-                Console(client, unit, "antenna 5 off");
+                client.RunConsole(unit, "antenna 5 off");
                 client.Call("TransmissionQualityDetermination", new { m_unit_id = unit, object_category = Antenna, object_no = 5 }, "begin");
                 var failed = Client.Data(client.Next("TransmissionQualityDetermination", 15000));
                 Assert.Equal((int)DataType.TransmissionQualityDetermination.fail, failed["result"]);

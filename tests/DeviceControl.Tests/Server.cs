@@ -138,6 +138,23 @@ namespace DeviceControl.Tests
             return (int)Data(answer)["m_unit_id"];
         }
 
+        /// <summary>Sends a line to the unit's maintenance console (debug mode on meanwhile) and returns its reply.</summary>
+        public Dictionary<string, object> RunConsole(int unit, string command)
+        {
+            ComWebApp.debugMode = true;
+            try
+            {
+                Assert.Equal("ack", Call("Console", new { m_unit_id = unit, command_str = command }, "begin")["value"]);
+                Dictionary<string, object> reply = Next("Console", 3000);
+                Assert.Equal("ack", Call("Console", null, "end")["value"]);
+                return reply;
+            }
+            finally
+            {
+                ComWebApp.debugMode = false;
+            }
+        }
+
         public void Dispose()
         {
             ((IDisposable)socket).Dispose();
