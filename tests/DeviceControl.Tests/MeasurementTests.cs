@@ -40,7 +40,13 @@ namespace DeviceControl.Tests
                 Assert.Equal(0, ((Dictionary<string, object>)levels[0])["rf_level"]);   // no mic on the first unit
 
                 Assert.Equal("ack", client.Call("ChannelLevel", new { m_unit_id = second }, "begin")["value"]);
-                var mic = (Dictionary<string, object>)Client.List(client.Next("ChannelLevel", 3000)["data"])[0];
+                // a push for the first unit may still come before or after the ack; then the second unit's mic shows
+                Dictionary<string, object> mic = null;
+                for (int i = 0; i < 10 && (mic == null || (int)mic["rf_level"] == 0); i++)
+                {
+                    object data = client.Next("ChannelLevel", 3000)["data"];
+                    mic = data == null ? null : (Dictionary<string, object>)Client.List(data)[0];
+                }
                 Assert.True((int)mic["rf_level"] > 0);
 
                 client.Send("end", "ChannelLevel");

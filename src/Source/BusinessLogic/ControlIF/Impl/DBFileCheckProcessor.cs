@@ -52,7 +52,8 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 sqlcom.Connection = _con;
                 sqlcom.CommandText = sql;
 
-                if (sqlcom.ExecuteReader().HasRows)
+                using (SQLiteDataReader reader = sqlcom.ExecuteReader())
+                if (reader.HasRows)
                 {
                     /* local database connection and user table is correctly. */
                     return new DeviceControl.DataAccess.Command.ResponseSuccessCommand();
