@@ -520,7 +520,6 @@ namespace DeviceControl.Device
                         mic.version_list = registered.version_list;
                     }
                     mic.mic_no = (int)micStatus.no;
-                    mic.mic_status = (int)micStatus.status;
                     mic.battery_status = (int)micStatus.batteryStatus;
                     mic.rf_level = (int)micStatus.rfLevel;
                     mic.rf_err_status = (int)micStatus.refLevelError;
