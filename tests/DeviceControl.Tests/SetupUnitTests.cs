@@ -45,13 +45,13 @@ namespace DeviceControl.Tests
             return unit;
         }
 
-        private static object Setup(string address)
+        private static object Setup(string address, string iptype = "2", bool dns = true)
         {
             return new
             {
-                orgipaddress = UnitAddress, clientMac = UnitMac, unitModelName = "CAM:DECT", iptype = "2", portnumber = "8080",
+                orgipaddress = UnitAddress, clientMac = UnitMac, unitModelName = "CAM:DECT", iptype = iptype, portnumber = "8080",
                 ipaddress = address, subnetmask = "255.255.0.0", defaultgatway = "10.199.0.254",
-                dnstype = "DnsManual", primarydns = "10.199.0.53", secondarydns = "10.199.0.54", checkFlg = "True"
+                dnstype = dns ? "DnsManual" : "DnsAuto", primarydns = dns ? "10.199.0.53" : null, secondarydns = dns ? "10.199.0.54" : null, checkFlg = "True"
             };
         }
 
@@ -66,6 +66,30 @@ namespace DeviceControl.Tests
                     Assert.Equal("ack", client.Call("SetupUnit", Setup("10.199.0.20"))["value"]);
                     Assert.Equal("settings type=static ip=10.199.0.20 mask=255.255.0.0 gateway=10.199.0.254 dns=10.199.0.53,10.199.0.54 port=8080",
                                  unit.StandardOutput.ReadLine());
+
+                    // without DNS servers: 0.0.0.0 is sent, and the unit reports it back
+                    Assert.Equal("ack", client.Call("SetupUnit", Setup("10.199.0.21", dns: false))["value"]);
+                    Assert.Equal("settings type=static ip=10.199.0.21 mask=255.255.0.0 gateway=10.199.0.254 dns=0.0.0.0,0.0.0.0 port=8080",
+                                 unit.StandardOutput.ReadLine());
+                }
+                finally
+                {
+                    unit.Kill();
+                }
+            }
+        }
+
+        /// <summary>No DHCP server here: the unit's lookup reply shows no address, and the wait for one ends after two minutes.</summary>
+        [InTestNamespaceFact]
+        public void SetupUnitByDhcpFailsWhenTheUnitGetsNoAddress()
+        {
+            using (Client client = new Client(server))
+            using (Process unit = StartUnit())
+            {
+                try
+                {
+                    client.Send("request", "SetupUnit", Setup("0.0.0.0", iptype: "0"));
+                    Assert.Equal("eID_0034", client.Next("SetupUnit", 180000)["error_code"]);
                 }
                 finally
                 {

@@ -32,7 +32,7 @@ namespace DeviceControl.Device.Wrapper
 
         public static int AddDevice6(ePMDC_CtrlDeviceType deviceType, ref int devId, sPMDC_DeviceCtrlParamStruct param)
         {
-            return NativeMethods.AddDevice6(deviceType, devId, param);
+            return NativeMethods.AddDevice6(deviceType, ref devId, param);
         }
         
         public static int AddDevice7(ePMDC_CtrlDeviceType deviceType, int devId, sPMDC_DeviceCtrlParamStruct param)

@@ -195,7 +195,7 @@ namespace DeviceControl.Device.Wrapper
         [DllImport("PanasonicMebdDeviceCtrlLib.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern int AddDevice5(int port, ePMDC_CtrlDeviceType deviceType, int devId, sPMDC_DeviceCtrlParamStruct param);
         [DllImport("PanasonicMebdDeviceCtrlLib.dll", CallingConvention = CallingConvention.StdCall)]
-        public static extern int AddDevice6(ePMDC_CtrlDeviceType deviceType, int devId, sPMDC_DeviceCtrlParamStruct param);
+        public static extern int AddDevice6(ePMDC_CtrlDeviceType deviceType, ref int devId, sPMDC_DeviceCtrlParamStruct param);
         [DllImport("PanasonicMebdDeviceCtrlLib.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern int AddDevice7(ePMDC_CtrlDeviceType deviceType, int devId, sPMDC_DeviceCtrlParamStruct param);
         [DllImport("PanasonicMebdDeviceCtrlLib.dll", CallingConvention = CallingConvention.StdCall)]

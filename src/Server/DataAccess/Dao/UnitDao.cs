@@ -385,6 +385,8 @@ namespace DeviceControl.DataAccess.Dao
             {
                 password = Convert.ToString(reader["password"]);
             }
+            if (reader != null)
+                reader.Close();
 
             return password;
         }

@@ -831,6 +831,10 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 					stopWatch.Start();
 					while (stopWatch.Elapsed.Minutes < 2)
 					{
+						if (!waitUpdateCompleteUdpClient.Client.Poll(1000000, SelectMode.SelectRead))
+						{
+							continue;
+						}
 						byte[] rcvMsg = waitUpdateCompleteUdpClient.Receive(ref sendEndPoint);
 
 						if (rcvMsg != null)
@@ -859,12 +863,12 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 											ret = false;
 											continue;
 										}
-										if (recvInfo.ipv4PrimaryDns != cmd.primarydns)
+										if (recvInfo.ipv4PrimaryDns != (cmd.primarydns == null ? "0.0.0.0" : cmd.primarydns))
 										{
 											ret = false;
 											continue;
 										}
-										if (recvInfo.ipv4SecondaryDns != cmd.secondarydns)
+										if (recvInfo.ipv4SecondaryDns != (cmd.secondarydns == null ? "0.0.0.0" : cmd.secondarydns))
 										{
 											ret = false;
 											continue;
@@ -891,12 +895,12 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 												ret = false;
 												continue;
 											}
-											if (recvInfo.ipv4PrimaryDns != cmd.primarydns)
+											if (recvInfo.ipv4PrimaryDns != (cmd.primarydns == null ? "0.0.0.0" : cmd.primarydns))
 											{
 												ret = false;
 												continue;
 											}
-											if (recvInfo.ipv4SecondaryDns != cmd.secondarydns)
+											if (recvInfo.ipv4SecondaryDns != (cmd.secondarydns == null ? "0.0.0.0" : cmd.secondarydns))
 											{
 												ret = false;
 												continue;

@@ -36,6 +36,9 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 
         public CommandBase DoNotify()
         {
+            if (beginCommand == null)
+                return null;
+
             sPMDC_SND_DataStatus dataStatus = (sPMDC_SND_DataStatus)DeviceManager.GetParam((int)beginCommand.m_unit_id, this.dataStatusCommand);
 
             if (dataStatus.testCommand.result != 0 || !dataStatus.testCommand.isUpdated)
