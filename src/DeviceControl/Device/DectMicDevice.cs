@@ -33,7 +33,7 @@ namespace DeviceControl.Device
             : base(deviceDto)
         {
             unitInfo = (UnitExtInfoDto)deviceDto;
-            int result = CPMD_DeviceCtriLib_Wrapper.AddDevice2(unitInfo.ip_address, deviceType, ref devId, AuthParam(), unitInfo.port);
+            int result = CPMDC_DeviceCtrlLib_Wrapper.AddDevice2(unitInfo.ip_address, deviceType, ref devId, AuthParam(), unitInfo.port);
             if (result != 0)
             {
                 Log.Error("DectMicDevice: AddDevice2 = " + result + " : " + unitInfo.ip_address + ":" + unitInfo.port);
@@ -42,7 +42,7 @@ namespace DeviceControl.Device
 
             sPMDC_DeviceCtrlParamStruct param = AuthParam();
             param.union1.paramInt1 = interval;
-            CPMD_DeviceCtriLib_Wrapper.SetParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_KeepAliveInterval, param);
+            CPMDC_DeviceCtrlLib_Wrapper.SetParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_KeepAliveInterval, param);
         }
 
         public ErrorNotifyDto GetErrorInfo()
@@ -129,12 +129,12 @@ namespace DeviceControl.Device
             {
                 case "ChannelLevel":
                     param.union1.paramSndOperationType = command.operation_type;
-                    return CPMD_DeviceCtriLib_Wrapper.SetParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_LevelInform, param);
+                    return CPMDC_DeviceCtrlLib_Wrapper.SetParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_LevelInform, param);
                 case "Console":
                     param.pCommandStr = Marshal.StringToHGlobalAnsi(((ConsoleBeginCommand)command).command_str);
                     try
                     {
-                        return CPMD_DeviceCtriLib_Wrapper.SetParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_TestCommand, param);
+                        return CPMDC_DeviceCtrlLib_Wrapper.SetParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_TestCommand, param);
                     }
                     finally
                     {
@@ -168,7 +168,7 @@ namespace DeviceControl.Device
                     });
                 case "MicRemove":
                     param.union1.paramInt1 = ((MicRemoveRequestCommand)command).mic_no.Value;
-                    return CPMD_DeviceCtriLib_Wrapper.SetParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_DeleteMic, param);
+                    return CPMDC_DeviceCtrlLib_Wrapper.SetParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_DeleteMic, param);
                 case "VersionVup":
                     VersionVupCommand vup = (VersionVupCommand)command;
                     return Set(ePMDC_CommandId.ePMDC_CommandId_SND_Vup, new sPMDC_SND_VupControl()
@@ -201,7 +201,7 @@ namespace DeviceControl.Device
             {
                 sPMDC_DeviceCtrlParamStruct param = AuthParam();
                 param.union1.paramInt1 = ((LogInfoRequestCommand)command).log_type;
-                return CPMD_DeviceCtriLib_Wrapper.ReqParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_LogData, param);
+                return CPMDC_DeviceCtrlLib_Wrapper.ReqParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_LogData, param);
             }
             Log.Error("DectMicDevice.ReqParam: unknown command " + command.command);
             return -1;
@@ -317,12 +317,12 @@ namespace DeviceControl.Device
 
         public override int ReConnectDevice()
         {
-            return CPMD_DeviceCtriLib_Wrapper.ReConnectDevice1(unitInfo.ip_address, deviceType, devId, AuthParam(), unitInfo.port);
+            return CPMDC_DeviceCtrlLib_Wrapper.ReConnectDevice1(unitInfo.ip_address, deviceType, devId, AuthParam(), unitInfo.port);
         }
 
         public override int RemoveDevice()
         {
-            return CPMD_DeviceCtriLib_Wrapper.RemoveDevice(devId, AuthParam());
+            return CPMDC_DeviceCtrlLib_Wrapper.RemoveDevice(devId, AuthParam());
         }
 
         public override void Dispose()
@@ -344,7 +344,7 @@ namespace DeviceControl.Device
             string password = SecurityUtil.PWDecryptByAES(passwd, "<SECRET_KEY>", "<PASSWORD_HASH>");
             sPMDC_DeviceCtrlParamStruct param = AuthParam();
             param.authPasswords = password;
-            int result = CPMD_DeviceCtriLib_Wrapper.SetParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_InitPassword, param);
+            int result = CPMDC_DeviceCtrlLib_Wrapper.SetParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_InitPassword, param);
             if (result == 0)
             {
                 deviceInfo.password = password;
@@ -373,7 +373,7 @@ namespace DeviceControl.Device
         {
             sPMDC_DeviceCtrlParamStruct param = AuthParam();
             param.union1.paramCommandId1 = commandId;
-            return CPMD_DeviceCtriLib_Wrapper.SetParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_ResetDataStatus, param);
+            return CPMDC_DeviceCtrlLib_Wrapper.SetParam(devId, ePMDC_CommandId.ePMDC_CommandId_SND_ResetDataStatus, param);
         }
 
         private int SetMonitor(ePMDC_CommandId commandId, CommandBase command, int? target, int? deviceNo)
@@ -395,7 +395,7 @@ namespace DeviceControl.Device
                 Marshal.StructureToPtr(data, ptr, false);
                 sPMDC_DeviceCtrlParamStruct param = AuthParam();
                 param.union1.pParamInt1 = ptr;
-                return CPMD_DeviceCtriLib_Wrapper.SetParam(devId, commandId, param);
+                return CPMDC_DeviceCtrlLib_Wrapper.SetParam(devId, commandId, param);
             }
             finally
             {
@@ -412,7 +412,7 @@ namespace DeviceControl.Device
                 Marshal.Copy(new byte[size], 0, ptr, size);
                 sPMDC_DeviceCtrlParamStruct param = AuthParam();
                 param.union1.pParamInt1 = ptr;
-                int result = CPMD_DeviceCtriLib_Wrapper.GetParam(devId, commandId, ref param);
+                int result = CPMDC_DeviceCtrlLib_Wrapper.GetParam(devId, commandId, ref param);
                 if (result == 0)
                 {
                     data = (T)Marshal.PtrToStructure(ptr, typeof(T));

@@ -1,6 +1,6 @@
 namespace DeviceControl.Device.Wrapper
 {
-    static class CPMD_DeviceCtriLib_Wrapper
+    static class CPMDC_DeviceCtrlLib_Wrapper
     {
         // =========================================
         // デバイス情報
