@@ -55,7 +55,7 @@ namespace DeviceControl
             public const int BEFORE_STARTUP = 0x01;
             public const int NO_DEVICE = 0x0F;
             public const int WAIT_COMMUNICATION = 0x00;
-            public const int INITIALIRE = 0x00;
+            public const int INITIALIZE = 0x00;
             public const int READY_TO_WORK = 0x01;
         }
     }

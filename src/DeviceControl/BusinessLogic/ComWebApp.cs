@@ -72,7 +72,7 @@ namespace DeviceControl.BusinessLogic
             IDbConnection connection = null;
             try
             {
-                DeviceManager.DeviceInfoRequst();
+                DeviceManager.DeviceInfoRequest();
                 connection = DatabaseControl.GetDbAccessor();
                 DeviceManager.DbUpdateProcess(connection);
             }

@@ -22,7 +22,7 @@ namespace DeviceControl.Device
         private bool dataRead;
 
         public bool SystemDataUpdated { get; set; }
-        public bool AntenaFlag { get; set; }
+        public bool AntennaFlag { get; set; }
         public bool AuthFlag { get; set; }
         public bool ImageFlag { get; set; }
         public bool MicFlag { get; set; }
@@ -69,7 +69,7 @@ namespace DeviceControl.Device
         /// <summary>
         /// 機器の更新されたデータ（システムデータ・カレントデータ）を読み込む
         /// </summary>
-        public void SynDeviceInfo()
+        public void SyncDeviceInfo()
         {
             sPMDC_SND_DataStatus dataStatus = GetDataStatus();
             bool all = dataStatus.systemDataAll.isUpdated;
@@ -98,7 +98,7 @@ namespace DeviceControl.Device
                     if (all || dataStatus.systemDataAntenna.isUpdated)
                     {
                         ReadAntennaData(systemData.antennaUnitData);
-                        AntenaFlag = true;
+                        AntennaFlag = true;
                     }
                     if (all || dataStatus.systemDataMic.isUpdated)
                     {

@@ -97,7 +97,7 @@ namespace DeviceControl.Device
         public static RecordInfoListDto GetDeviceList(int pageNum, int count, string deviceType, int? status, int? groupId, int? userId)
         {
             RecordInfoListDto result = new RecordInfoListDto();
-            List<DeviceDto> pageingDtoList = new List<DeviceDto>();
+            List<DeviceDto> pagingDtoList = new List<DeviceDto>();
             int minNumber = pageNum * count;
             int maxNumber = (pageNum + 1) * count;
             int recordPageCount = 0;
@@ -132,14 +132,14 @@ namespace DeviceControl.Device
                     continue;
                 }
 
-                pageingDtoList.Add((DeviceDto)device.GetCurrentData());
+                pagingDtoList.Add((DeviceDto)device.GetCurrentData());
                 recordPageCount++;
             }
 
             // 配列にコピー
             int i = 0;
-            result.record_list = new Object[pageingDtoList.Count];
-            foreach (DeviceDto d in pageingDtoList)
+            result.record_list = new Object[pagingDtoList.Count];
+            foreach (DeviceDto d in pagingDtoList)
             {
                 result.record_list[i++] = d;
             }
@@ -166,7 +166,7 @@ namespace DeviceControl.Device
             return errorInfoList;
         }
 
-        public static void DeviceInfoRequst()
+        public static void DeviceInfoRequest()
         {
             if (!Monitor.TryEnter(deviceDict))
             {
@@ -184,17 +184,17 @@ namespace DeviceControl.Device
 
                     try
                     {
-                        ((DectMicDevice)device).SynDeviceInfo();
+                        ((DectMicDevice)device).SyncDeviceInfo();
                     }
                     catch (Exception ex)
                     {
-                        Log.Error("DeviceManager.DeviceInfoRequst", ex);
+                        Log.Error("DeviceManager.DeviceInfoRequest", ex);
                     }
                 }
             }
             catch (Exception ex)
             {
-                Log.Error("DeviceManager.DeviceInfoRequst", ex);
+                Log.Error("DeviceManager.DeviceInfoRequest", ex);
             }
             finally
             {
@@ -202,7 +202,7 @@ namespace DeviceControl.Device
             }
         }
 
-        public static Dictionary<string, int> GetDeviceListStatuse()
+        public static Dictionary<string, int> GetDeviceListStatus()
         {
             Dictionary<string, int> returnData = new Dictionary<string, int>();
 
@@ -325,7 +325,7 @@ namespace DeviceControl.Device
             switch ((ePMDC_SND_CommonSystemDataType)flagType)
             {
                 case ePMDC_SND_CommonSystemDataType.ePMDC_SND_CommonSystemDataTypeAntennaData:
-                    return ((DectMicDevice)deviceDict[deviceId]).AntenaFlag;
+                    return ((DectMicDevice)deviceDict[deviceId]).AntennaFlag;
                 case ePMDC_SND_CommonSystemDataType.ePMDC_SND_CommonSystemDataTypeAuthData:
                     return ((DectMicDevice)deviceDict[deviceId]).AuthFlag;
                 case ePMDC_SND_CommonSystemDataType.ePMDC_SND_CommonSystemDataTypeImageData:
@@ -349,7 +349,7 @@ namespace DeviceControl.Device
             switch ((ePMDC_SND_CommonSystemDataType)flagType)
             {
                 case ePMDC_SND_CommonSystemDataType.ePMDC_SND_CommonSystemDataTypeAntennaData:
-                    device.AntenaFlag = false;
+                    device.AntennaFlag = false;
                     break;
                 case ePMDC_SND_CommonSystemDataType.ePMDC_SND_CommonSystemDataTypeAuthData:
                     device.AuthFlag = false;

@@ -10,7 +10,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
         private const long intervalConst = 1000;
 
         private MachineVerifyBeginCommand beginCommand;
-        private long beginTIme = 0;
+        private long beginTime = 0;
 
         #region IAsyncWithTimer_StopProcessor
         public CommandBase BeginProcess(CommandBase message, IDbConnection connection, out long interval)
@@ -25,13 +25,13 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
             interval = intervalConst;
 
             this.beginCommand = (MachineVerifyBeginCommand)message;
-            this.beginTIme = DateTime.Now.Ticks;
+            this.beginTime = DateTime.Now.Ticks;
             int error = DeviceManager.SetParam((int)beginCommand.m_unit_id, beginCommand);
             if (error != 0)
             {
                 interval = 0;
                 beginCommand = null;
-                beginTIme = 0;
+                beginTime = 0;
                 return new ResponseErrorCommand();
             }
             ResponseSuccessCommand success = new ResponseSuccessCommand();
@@ -41,10 +41,10 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 
         public CommandBase DoNotify()
         {
-            if (beginCommand == null || beginTIme == 0)
+            if (beginCommand == null || beginTime == 0)
                 return null;
 
-            if ((DateTime.Now.Ticks - beginTIme) / 10000000 > 5)
+            if ((DateTime.Now.Ticks - beginTime) / 10000000 > 5)
             {
                 ResponseSuccessCommand success = new ResponseSuccessCommand();
 
@@ -61,7 +61,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
             interval = intervalConst;
             beginCommand.type = "end";
             DeviceManager.SetParam((int)beginCommand.m_unit_id, beginCommand);
-            beginTIme = 0;
+            beginTime = 0;
             beginCommand = null;
             return null;
         }

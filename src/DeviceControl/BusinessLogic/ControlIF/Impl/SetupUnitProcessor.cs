@@ -345,14 +345,14 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 				}
 				index += 6;
 
-				byte[] MACAddress = getMacAdress();
+				byte[] MACAddress = getMacAddress();
 				for (int i = 0; i < MACAddress.Length; i++)
 				{
 					data[index + i] = MACAddress[i];	// Source MAC
 				}
 				index += MACAddress.Length;
 
-				byte[] IPAddress = getIpAdress();
+				byte[] IPAddress = getIpAddress();
 				for (int i = 0; i < IPAddress.Length; i++)
 				{
 					data[index + i] = IPAddress[i];	// Source IP
@@ -525,21 +525,21 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 			data[5] = 0x02;
 			index = 6;
 
-			byte[] UnitMac = getMacAdress(cmd.clientMac);
+			byte[] UnitMac = getMacAddress(cmd.clientMac);
 			for (int i = index; i < index + 6; i++)
 			{
 				data[i] = UnitMac[i - index];			// Destible MAC
 			}
 			index += 6;
 
-			byte[] MACAddress = getMacAdress();
+			byte[] MACAddress = getMacAddress();
 			for (int i = 0; i < MACAddress.Length; i++)
 			{
 				data[index + i] = MACAddress[i];	// Source MAC
 			}
 			index += MACAddress.Length;
 
-			byte[] IPAddress = getIpAdress();
+			byte[] IPAddress = getIpAddress();
 			for (int i = 0; i < IPAddress.Length; i++)
 			{
 				data[index + i] = IPAddress[i];	// Source IP
@@ -601,7 +601,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 			data[index +12] = 0x00;			// 0x0004	<- 4.IPv4 Data Length
 			data[index +13] = 0x04;
 			index = index + 14;
-			byte[] ipv4 = getIpAdress(cmd.ipaddress);
+			byte[] ipv4 = getIpAddress(cmd.ipaddress);
 			for (int i = 0; i < 4; i++)
 			{
 				data[index + i] = ipv4[i];			// IPv4 Address
@@ -612,7 +612,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 			data[index + 2] = 0x00;			// 0x0004	<- 4.IPv4 Data Length
 			data[index + 3] = 0x04;
 			index = index + 4;
-			byte[] ipv4SubnetMask = getIpAdress(cmd.subnetmask);
+			byte[] ipv4SubnetMask = getIpAddress(cmd.subnetmask);
 			for (int i = 0; i < 4; i++)
 			{
 				data[index + i] = ipv4SubnetMask[i];		// IPv4 Subnet Mask
@@ -623,7 +623,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 			data[index + 2] = 0x00;			// 0x0004	<- 4.IPv4 Data Length
 			data[index + 3] = 0x04;
 			index = index + 4;
-			byte[] ipv4DefaultGateway = getIpAdress(cmd.defaultgatway);
+			byte[] ipv4DefaultGateway = getIpAddress(cmd.defaultgatway);
 			for (int i = 0; i < 4; i++)
 			{
 				data[index + i] = ipv4DefaultGateway[i];	// IPv4 Default Gateway
@@ -634,13 +634,13 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 			data[index + 2] = 0x00;			// 0x0008	<- 8.IPv4 Data Length
 			data[index + 3] = 0x08;
 			index += 4;
-			byte[] ipv4PrimaryDns = getIpAdress(cmd.primarydns == null ? "0.0.0.0" : cmd.primarydns);
+			byte[] ipv4PrimaryDns = getIpAddress(cmd.primarydns == null ? "0.0.0.0" : cmd.primarydns);
 			for (int i = 0; i < 4; i++)
 			{
 				data[index + i] = ipv4PrimaryDns[i];
 			}
 			index += 4;
-			byte[] ipv4SecondaryDns = getIpAdress(cmd.secondarydns == null ? "0.0.0.0" : cmd.secondarydns);
+			byte[] ipv4SecondaryDns = getIpAddress(cmd.secondarydns == null ? "0.0.0.0" : cmd.secondarydns);
 			for (int i = 0; i < 4; i++)
 			{
 				data[index + i] = ipv4SecondaryDns[i];
@@ -972,8 +972,8 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 {
                     return false;
                 }
-                var empMO = new ManagementObject(string.Format("Win32_PingStatus.address='{0}'", parsedAddress.ToString()));
-                UInt32 statusCode = (UInt32)empMO.Properties["StatusCode"].Value;
+                var pingStatus = new ManagementObject(string.Format("Win32_PingStatus.address='{0}'", parsedAddress.ToString()));
+                UInt32 statusCode = (UInt32)pingStatus.Properties["StatusCode"].Value;
                 if (statusCode == 0)
                 {
                     return true;
@@ -1074,21 +1074,21 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 			data[5] = 0x04;
 			index = 6;
 
-			byte[] UnitMac = getMacAdress(cmd.clientMac);
+			byte[] UnitMac = getMacAddress(cmd.clientMac);
 			for (int i = index; i < index + 6; i++)
 			{
 				data[i] = UnitMac[i - index];			// Destible MAC
 			}
 			index += 6;
 
-			byte[] MACAddress = getMacAdress();
+			byte[] MACAddress = getMacAddress();
 			for (int i = 0; i < MACAddress.Length; i++)
 			{
 				data[index + i] = MACAddress[i];	// Source MAC
 			}
 			index += MACAddress.Length;
 
-			byte[] IPAddress = getIpAdress();
+			byte[] IPAddress = getIpAddress();
 			for (int i = 0; i < IPAddress.Length; i++)
 			{
 				data[index + i] = IPAddress[i];	// Source IP
@@ -1139,19 +1139,19 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 			return total + 1;
 		}
 
-		private byte[] getMacAdress()
+		private byte[] getMacAddress()
 		{
 			string mac = "";
 			ManagementClass managementClass = new ManagementClass("Win32_NetworkAdapterConfiguration");
 			foreach (ManagementObject managementObject in managementClass.GetInstances()) {
-				Log.Debug("****SetupUnitProcessor.getMacAdress****** IPEnabled : " + managementObject["IPEnabled"]);
+				Log.Debug("****SetupUnitProcessor.getMacAddress****** IPEnabled : " + managementObject["IPEnabled"]);
 				if ((bool)managementObject["IPEnabled"])
 				{
 					mac = managementObject["MacAddress"].ToString();
-					Log.Debug("****SetupUnitProcessor.getMacAdress****** mac in foreach : " + mac);
+					Log.Debug("****SetupUnitProcessor.getMacAddress****** mac in foreach : " + mac);
 				}
 			}
-			Log.Debug("****SetupUnitProcessor.getMacAdress****** mac : " + mac);
+			Log.Debug("****SetupUnitProcessor.getMacAddress****** mac : " + mac);
 			string[] strMacArray = mac.Split(':');
 			byte[] macByte = new byte[strMacArray.Length];
 			for (int i = 0; i < strMacArray.Length; i++)
@@ -1162,7 +1162,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 			return macByte;
 		}
 
-		private byte[] getMacAdress(string inputMac)
+		private byte[] getMacAddress(string inputMac)
 		{
 			string[] strMacArray = inputMac.Split('-');
 			byte[] macByte = new byte[strMacArray.Length];
@@ -1174,7 +1174,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 			return macByte;
 		}
 
-		private byte[] getIpAdress(string inputIp)
+		private byte[] getIpAddress(string inputIp)
 		{
 			string[] strIpArray = inputIp.Split('.');
 			byte[] ipByte = new byte[strIpArray.Length];
@@ -1186,7 +1186,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 			return ipByte;
 		}
 
-		private byte[] getIpAdress()
+		private byte[] getIpAddress()
 		{
 			string ip = "";
 			//IPHostEntryの取得
@@ -1217,7 +1217,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 		/// <param name="obj1"></param>
 		/// <param name="obj2"></param>
 		/// <returns></returns>
-		private bool ObjectEquel(ReceivedInfo obj1, ReceivedInfo obj2)
+		private bool ObjectEqual(ReceivedInfo obj1, ReceivedInfo obj2)
 		{
 			if (obj1.version != obj2.version) { return false; }
 			if (obj1.length != obj2.length) { return false; }

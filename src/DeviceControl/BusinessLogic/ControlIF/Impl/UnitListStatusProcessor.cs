@@ -27,7 +27,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 return new ResponseSuccessCommand
                 {
                     command = beginCommand.command,
-                    data = DeviceManager.GetDeviceListStatuse(),
+                    data = DeviceManager.GetDeviceListStatus(),
                 };
             }
         }

@@ -221,7 +221,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl {
                 if (i + 1 == endPos) {
                     if (isReverse || versionVup.target == Definition.VERSION_UPDATE.TARGET_FEP) {
                         //起動時設定の完了を待つ
-                        if (!DeviceStatus(requestCommand.m_unit_id, Definition.VERSION_UPDATE.TARGET_MAIN, 0, Definition.VERSION_UPDATE.INITIALIRE, 50 * 60, 100)) {
+                        if (!DeviceStatus(requestCommand.m_unit_id, Definition.VERSION_UPDATE.TARGET_MAIN, 0, Definition.VERSION_UPDATE.INITIALIZE, 50 * 60, 100)) {
                             Log.Error("VsersionUpdate: 0X00機器状態不正 : " + versionVup.target + " : " + versionVup.deviceNo);
                             notify(notifyError_Progress);
                             return;
