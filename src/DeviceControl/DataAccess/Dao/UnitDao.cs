@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using DeviceControl.DataAccess.Dto;
 using DeviceControl.Common;
+using DeviceControl.Device.Wrapper;
 using System.Data.Common;
 
 namespace DeviceControl.DataAccess.Dao
@@ -135,7 +136,7 @@ namespace DeviceControl.DataAccess.Dao
 
             Dictionary<string, object> param = new Dictionary<string, object>();
             sql = "insert into m_mic(mic_name, mic_color, mic_reg_ch, m_unit_id, mic_no) values ";
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < DeviceConst.PMDC_SND_MAX_MIC_NUM; i++)
             {
                 sql += "(:mic_name" + i + ",";
                 sql += ":mic_color" + i + ",";
@@ -153,7 +154,7 @@ namespace DeviceControl.DataAccess.Dao
             param.Clear();
 
             sql = "insert into m_antenna(antenna_name, m_unit_id, antenna_no) values ";
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < DeviceConst.PMDC_SND_MAX_ANTENNA_NUM; i++)
             {
                 sql += "(:antenna_name" + i + ",";
                 sql += ":m_unit_id" + i + ",";
@@ -330,7 +331,7 @@ namespace DeviceControl.DataAccess.Dao
                     micNoSet.Add(mic.mic_no.Value);
                 }
             }
-            for (int micNo = 0; micNo < 100; micNo++)
+            for (int micNo = 0; micNo < DeviceConst.PMDC_SND_MAX_MIC_NUM; micNo++)
             {
                 if (!micNoSet.Contains(micNo))
                 {

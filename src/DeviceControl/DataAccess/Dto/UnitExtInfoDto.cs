@@ -1,19 +1,20 @@
 using System;
+using DeviceControl.Device.Wrapper;
 
 namespace DeviceControl.DataAccess.Dto {
 	[Serializable]
     class UnitExtInfoDto : UnitInfoDto {
         public UnitExtInfoDto() {
-            m_ant_info_list = new AntennaInfoDto[8];
-            m_mic_info_list = new MicInfoDto[16];
-            m_channel_info_list = new ChannelInfoDto[16];
+            m_ant_info_list = new AntennaInfoDto[DeviceConst.PMDC_SND_MAX_ANTENNA_NUM];
+            m_mic_info_list = new MicInfoDto[DeviceConst.PMDC_SND_MAX_CURRENT_MIC_NUM];
+            m_channel_info_list = new ChannelInfoDto[DeviceConst.PMDC_SND_MAX_CURRENT_MIC_NUM];
 
-            for (int i = 0; i < 16; i++) {
+            for (int i = 0; i < DeviceConst.PMDC_SND_MAX_CURRENT_MIC_NUM; i++) {
                 m_mic_info_list[i] = new MicInfoDto();
                 m_channel_info_list[i] = new ChannelInfoDto();
             }
 
-			for ( int i = 0; i < 8 ; i++ ){
+			for ( int i = 0; i < DeviceConst.PMDC_SND_MAX_ANTENNA_NUM ; i++ ){
                 m_ant_info_list[i] = new AntennaInfoDto();
             }
         }

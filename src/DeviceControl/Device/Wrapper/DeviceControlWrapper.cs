@@ -303,10 +303,10 @@ namespace DeviceControl.Device.Wrapper
     {
         public IntPtr pHr;
 
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 40)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = DeviceConst.PMDC_AUTH_MAX_LENGTH)]
         public string authUserId;
 
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 40)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = DeviceConst.PMDC_AUTH_MAX_LENGTH)]
         public string authPasswords;
 
         public int authSessionInfo;
@@ -326,13 +326,13 @@ namespace DeviceControl.Device.Wrapper
 
     internal struct sPMDC_SND_CommconVersionInfo
     {
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 9)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = DeviceConst.PMDC_SND_VERSION_LENGTH + 1)]
         public string version1;
 
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 9)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = DeviceConst.PMDC_SND_VERSION_LENGTH + 1)]
         public string version2;
 
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 9)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = DeviceConst.PMDC_SND_VERSION_LENGTH + 1)]
         public string version3;
     }
 
@@ -420,7 +420,7 @@ namespace DeviceControl.Device.Wrapper
     {
         public uint dataNum;
 
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 500, ArraySubType = UnmanagedType.Struct)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = DeviceConst.PMDC_SND_ERROR_INFO_MAX_NUM, ArraySubType = UnmanagedType.Struct)]
         public sPMDC_SND_Error_Part[] result;
     }
     internal struct sPMDC_SND_LogData
@@ -428,7 +428,7 @@ namespace DeviceControl.Device.Wrapper
         public ePMDC_SND_CommonLogDataType type;
         public uint dataNum;
 
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 14000, ArraySubType = UnmanagedType.Struct)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = DeviceConst.PMDC_SND_MAX_LOG_COUNT, ArraySubType = UnmanagedType.Struct)]
         public sPMDC_SND_LogDataPart[] logData;
     }
 
@@ -456,7 +456,7 @@ namespace DeviceControl.Device.Wrapper
         public ePMDC_SND_TargerDevice target;
         public uint targetNo;
 
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 33, ArraySubType = UnmanagedType.U4)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = DeviceConst.PMDC_SND_SPECTRUMANALYZER_REF_NUM, ArraySubType = UnmanagedType.U4)]
         public uint[] rssi;
 
         [MarshalAs(UnmanagedType.Bool)]
@@ -483,22 +483,22 @@ namespace DeviceControl.Device.Wrapper
 
     internal struct sPMDC_SND_SystemData_MainExtUnitData
     {
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 9, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = DeviceConst.PMDC_SND_VERSION_LENGTH + 1, ArraySubType = UnmanagedType.I1)]
         public byte[] dataVersion;
 
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 33, ArraySubType = UnmanagedType.I1)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = DeviceConst.PMDC_SND_UNIT_NAME_LENGTH + 1, ArraySubType = UnmanagedType.I1)]
         public byte[] unitName;
 
         public int isEnabledImage;
         public sPMDC_SND_CommconVersionInfo version;
 
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 20)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = DeviceConst.PMDC_IP_MAX_LENGTH)]
         public string ipAddress;
 
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 20)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = DeviceConst.PMDC_IP_MAX_LENGTH)]
         public string subnetMask;
 
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 20)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = DeviceConst.PMDC_IP_MAX_LENGTH)]
         public string defaultGateway;
 
         public uint portNo;

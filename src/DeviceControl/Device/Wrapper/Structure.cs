@@ -32,7 +32,7 @@ namespace DeviceControl.Device.Wrapper
         public ePMDC_SND_TargerDevice target;
         public Int32 deviceNo;
         public ePMDC_SND_VupTarget vupTarget;
-        [MarshalAs(UnmanagedType.ByValArray, ArraySubType = UnmanagedType.I1, SizeConst = 32769)]
+        [MarshalAs(UnmanagedType.ByValArray, ArraySubType = UnmanagedType.I1, SizeConst = DeviceConst.PMDC_SND_VUPDATA_MAX_LENGTH + 1)]
         public byte[] data;
         public Int32 dataLen;
     }

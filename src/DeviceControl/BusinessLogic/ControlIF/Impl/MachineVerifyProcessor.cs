@@ -44,7 +44,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
             if (beginCommand == null || beginTime == 0)
                 return null;
 
-            if ((DateTime.Now.Ticks - beginTime) / 10000000 > 5)
+            if ((DateTime.Now.Ticks - beginTime) / TimeSpan.TicksPerSecond > 5)
             {
                 ResponseSuccessCommand success = new ResponseSuccessCommand();
 

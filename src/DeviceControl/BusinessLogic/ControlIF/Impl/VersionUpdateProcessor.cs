@@ -84,7 +84,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl {
                 dataLen = 1024;
             }
             else {
-                dataLen = 32768;
+                dataLen = Definition.VERSION_UPDATE.UPDATE_DATA_MAX_LEN;
             }
             versionVupData.dataLen = dataLen;
 
@@ -258,14 +258,14 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl {
                 if (flag == 0 && dataStatus.vup.result == 0 && dataStatus.vup.isUpdated) {
                     ResetDataStatusCommand reset = new ResetDataStatusCommand();
                     reset.command = "ResetDataStatus";
-                    reset.paramCommandId1 = 0x2000D;
+                    reset.paramCommandId1 = (int)Device.Wrapper.ePMDC_CommandId.ePMDC_CommandId_SND_Vup;
                     DeviceControl.Device.DeviceManager.SetParam(requestCommand.m_unit_id, reset);
                     break;
                 }
                 else if (flag == 1 && dataStatus.vupData.result == 0 && dataStatus.vupData.isUpdated) {
                     ResetDataStatusCommand reset = new ResetDataStatusCommand();
                     reset.command = "ResetDataStatus";
-                    reset.paramCommandId1 = 0x2000E;
+                    reset.paramCommandId1 = (int)Device.Wrapper.ePMDC_CommandId.ePMDC_CommandId_SND_VupData;
                     DeviceControl.Device.DeviceManager.SetParam(requestCommand.m_unit_id, reset);
                     break;
                 }
