@@ -21,9 +21,9 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
         /// <param name="message">Command base object.</param>
         /// <param name="connection">Database connection object.</param>
         /// <returns>Command base object.</returns>
-        public DataAccess.Command.CommandBase DoProcess(DataAccess.Command.CommandBase message, DataAccess.IDbConnection connection)
+        public CommandBase DoProcess(CommandBase message, DataAccess.IDbConnection connection)
         {
-            DeviceControl.DataAccess.Command.DBFileCheckRequestCommand rq = (DeviceControl.DataAccess.Command.DBFileCheckRequestCommand)message;
+            DBFileCheckRequestCommand rq = (DBFileCheckRequestCommand)message;
 
             SQLiteConnection _con = null;
 
@@ -32,7 +32,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 if (!File.Exists(rq.file_path))
                 {
                     /* no local db file exists. */
-                    return new DeviceControl.DataAccess.Command.ResponseErrorCommand();
+                    return new ResponseErrorCommand();
                 }
 
                 /* create new connection to sqlite */
@@ -48,7 +48,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 //connect to database, get count(*) to user table.
                 string sql = "select count(*) from m_user";
 
-                System.Data.SQLite.SQLiteCommand sqlcom = new System.Data.SQLite.SQLiteCommand();
+                SQLiteCommand sqlcom = new SQLiteCommand();
                 sqlcom.Connection = _con;
                 sqlcom.CommandText = sql;
 
@@ -56,14 +56,14 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 if (reader.HasRows)
                 {
                     /* local database connection and user table is correctly. */
-                    return new DeviceControl.DataAccess.Command.ResponseSuccessCommand();
+                    return new ResponseSuccessCommand();
                 }
             }
             catch (SQLiteException e)
             {
                 /* local database connection or user table is not correct. */
                 Log.Debug(e);
-                return new DeviceControl.DataAccess.Command.ResponseErrorCommand();
+                return new ResponseErrorCommand();
             }
             finally
             {
@@ -81,7 +81,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 }
             }
 
-            return new DeviceControl.DataAccess.Command.ResponseErrorCommand();
+            return new ResponseErrorCommand();
         }
     }
 }

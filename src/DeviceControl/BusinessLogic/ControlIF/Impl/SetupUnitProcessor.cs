@@ -1133,7 +1133,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 			int total = 0;
 			for (int i = 0; i < data.Length; i++)
 			{
-				total += int.Parse(data[i].ToString());
+				total += data[i];
 			}
 
 			return total + 1;

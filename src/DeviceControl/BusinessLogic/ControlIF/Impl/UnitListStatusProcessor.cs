@@ -12,7 +12,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
         public CommandBase BeginProcess(CommandBase message, IDbConnection connection, out long interval)
         {
             interval = intervalConst;
-            beginCommand = (CommandBase)message;
+            beginCommand = message;
             return new ResponseSuccessCommand();
         }
 
