@@ -17,7 +17,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
             GroupDao groupDao = new GroupDao(connection);
             if (string.IsNullOrEmpty(req.group_name.Trim()))
             {
-                // 4.1　入力エラーチェック
+                // 入力エラーチェック
                 return new ResponseErrorCommand() { command = req.command, error_code = "eID_0002", error_prop = "GroupAdd.group_name" };
             }
             if (groupDao.existGroup(req.group_name, null))
@@ -37,7 +37,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
             try
             {
                 Tran = connection.GetConnDB().BeginTransaction();
-                // 5.4.1　グループ情報追加要求
+                // グループ情報追加要求
                 iGroupId = groupDao.addGroup(req.group_name, req.m_unit_id_list);
                 Tran.Commit();
             }
@@ -52,7 +52,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 return new ResponseErrorCommand() { command = req.command, error_code = "eID_Internal" };
             }
 
-            // 10.2.1　グループ管理
+            // グループ管理
 
             DeviceManager.AddGroupId(req.m_unit_id_list, iGroupId);
 

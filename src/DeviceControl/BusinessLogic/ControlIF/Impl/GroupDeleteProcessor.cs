@@ -20,7 +20,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
             try
             {
                 Tran = connection.GetConnDB().BeginTransaction();
-                // 5.4.19　グループ情報削除要求
+                // グループ情報削除要求
                 groupDao.deleteGroup(req.m_group_id);
                 Tran.Commit();
             }
@@ -35,7 +35,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 return new ResponseErrorCommand() { command = req.command, error_code = "eID_Internal" };
             }
 
-            // 10.2.1　グループ管理
+            // グループ管理
 
             DeviceManager.DeleteGroupId(req.m_group_id);
 

@@ -14,7 +14,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
             ResponseSuccessCommand success = new ResponseSuccessCommand();
             GroupDao groupDao = new GroupDao(connection);
 
-            // 5.8.2　グループ一覧取得
+            // グループ一覧取得
             ArrayList groupList = groupDao.getGroupList();
 
             success.data = groupList;

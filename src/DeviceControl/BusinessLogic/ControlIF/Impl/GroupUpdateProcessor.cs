@@ -17,7 +17,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
             GroupDao groupDao = new GroupDao(connection);
             if (string.IsNullOrEmpty(req.group_name.Trim()))
             {
-                // 4.1　入力エラーチェック
+                // 入力エラーチェック
                 return new ResponseErrorCommand() { command = req.command, error_code = "eID_0002", error_prop = "GroupUpdate.group_name" };
             }
             if (groupDao.existGroup(req.group_name, req.m_group_id))
@@ -33,7 +33,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
             try
             {
                 Tran = connection.GetConnDB().BeginTransaction();
-                // 5.4.5　グループ情報更新要求
+                // グループ情報更新要求
                 // グループ情報管理の更新
                 // グループ-ユニット対応管理の再登録
                 groupDao.updateGroup(req.m_group_id, req.group_name, req.m_unit_id_list);
@@ -49,7 +49,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 return new ResponseErrorCommand() { command = req.command, error_code = "eID_Internal" };
             }
 
-            // 10.2.1　グループ管理
+            // グループ管理
             DeviceManager.DeleteGroupId(req.m_group_id);
             DeviceManager.AddGroupId(req.m_unit_id_list, req.m_group_id);
 
