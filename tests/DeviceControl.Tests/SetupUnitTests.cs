@@ -45,13 +45,13 @@ namespace DeviceControl.Tests
             return unit;
         }
 
-        private static object Setup(string address, string iptype = "2", bool dns = true)
+        private static object Setup(string address, string iptype = "2", bool dns = true, string checkFlg = "True")
         {
             return new
             {
                 orgipaddress = UnitAddress, clientMac = UnitMac, unitModelName = "CAM:DECT", iptype = iptype, portnumber = "8080",
                 ipaddress = address, subnetmask = "255.255.0.0", defaultgatway = "10.199.0.254",
-                dnstype = dns ? "DnsManual" : "DnsAuto", primarydns = dns ? "10.199.0.53" : null, secondarydns = dns ? "10.199.0.54" : null, checkFlg = "True"
+                dnstype = dns ? "DnsManual" : "DnsAuto", primarydns = dns ? "10.199.0.53" : null, secondarydns = dns ? "10.199.0.54" : null, checkFlg = checkFlg
             };
         }
 
@@ -95,6 +95,18 @@ namespace DeviceControl.Tests
                 {
                     unit.Kill();
                 }
+            }
+        }
+
+        /// <summary>No unit answers: the three tries wait 10 s each for an ack, and the sockets they opened on UDP 10669 are closed.</summary>
+        [InTestNamespaceFact]
+        public void SetupUnitThatNoUnitAcksFailsAndClosesItsSockets()
+        {
+            using (Client client = new Client(server))
+            {
+                client.Send("request", "SetupUnit", Setup("10.199.0.22", checkFlg: "False"));
+                Assert.Equal("eID_0034", client.Next("SetupUnit", 120000)["error_code"]);
+                Assert.DoesNotContain(":29AD ", File.ReadAllText("/proc/net/udp"));
             }
         }
 

@@ -40,6 +40,7 @@ namespace DeviceControl.Tests
                 var again = client.Call("UnitAdd", new { unit_name = "main2", ip_address = "127.0.0.1", port = 7201, password = "Abcdefg1", exit_unit_count = 1 });
                 Assert.Equal("eID_0032", again["error_code"]);
                 Assert.Equal("eID_0018", client.Call("UnitAdd", new { unit_name = "weak", ip_address = "127.0.0.1", port = 7202, password = "abcdefgh", exit_unit_count = 1 })["error_code"]);
+                Assert.Equal("eID_0018", client.Call("UnitAdd", new { unit_name = "spaced", ip_address = "127.0.0.1", port = 7202, password = "Abc defg1", exit_unit_count = 1 })["error_code"]);
             }
         }
 
@@ -69,6 +70,7 @@ namespace DeviceControl.Tests
                 Assert.Equal("127.0.0.2", Summary(client, unit)["ip_address"]);
 
                 Assert.Equal("eID_0008", client.Call("UnitUpdate", new { m_unit_id = unit, ip_address = "127.0.0.2", port = 70000, password = "", exit_unit_count = 0 })["error_code"]);
+                Assert.Equal("eID_0018", client.Call("UnitUpdate", new { m_unit_id = unit, ip_address = "127.0.0.2", port = 7205, password = "Changed #1", exit_unit_count = 2 })["error_code"]);
             }
         }
 

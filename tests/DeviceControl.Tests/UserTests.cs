@@ -43,6 +43,8 @@ namespace DeviceControl.Tests
                 Assert.Equal("eID_0004", duplicate["error_code"]);
                 var weak = client.Call("UserAdd", new { login_id = "viewer2", login_password = "viewerviewer", m_user_authority_id = "1", m_unit_id_list = new int[0] });
                 Assert.Equal("eID_0018", weak["error_code"]);
+                Assert.Equal("eID_0018", client.Call("UserAdd", new { login_id = "viewer2", login_password = "Viewer #02", m_user_authority_id = "1", m_unit_id_list = new int[0] })["error_code"]);
+                Assert.Equal("UserAdd.login_id", client.Call("UserAdd", new { login_id = " ", login_password = "Viewer#02", m_user_authority_id = "1", m_unit_id_list = new int[0] })["error_prop"]);
                 var noUnit = client.Call("UserAdd", new { login_id = "viewer3", login_password = "Viewer#03", m_user_authority_id = "3", m_unit_id_list = new int[0] });
                 Assert.Equal("eID_0023", noUnit["error_code"]);
             }
@@ -57,6 +59,7 @@ namespace DeviceControl.Tests
                 var user = (System.Collections.Generic.Dictionary<string, object>)Users(client, "editor1").Single();
                 var update = client.Call("UserUpdate", new { m_user_id = user["m_user_id"], login_id = "editor2", login_password = "Editor#02", m_user_authority_id = "1", m_unit_id_list = new int[0] });
                 Assert.Equal("ack", update["value"]);
+                Assert.Equal("eID_0018", client.Call("UserUpdate", new { m_user_id = user["m_user_id"], login_id = "editor2", login_password = "Editor #02", m_user_authority_id = "1", m_unit_id_list = new int[0] })["error_code"]);
                 Assert.Empty(Users(client, "editor1"));
                 Assert.Equal("ack", client.Login("editor2", "Editor#02")["value"]);
             }

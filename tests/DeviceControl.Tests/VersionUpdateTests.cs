@@ -102,5 +102,18 @@ namespace DeviceControl.Tests
                 Assert.Equal("nack", answers["notify"]);   // the unit has no main device 5
             }
         }
+
+        [Fact]
+        public void AFileThatIsNotBase64NotifiesNack()
+        {
+            using (Client client = new Client(server))
+            {
+                int unit = client.AddUnit(7505);
+                client.Send("request", "VersionUpdate", new { m_unit_id = unit, object_category = Definition.VERSION_UPDATE.TARGET_MAIN, version_category = 0, object_list = new[] { 0 }, file_content = "not Base64!" });
+                var answers = new[] { client.Next("VersionUpdate"), client.Next("VersionUpdate") }.ToDictionary(m => m["type"], m => m["value"]);
+                Assert.Equal("ack", answers["response"]);
+                Assert.Equal("nack", answers["notify"]);
+            }
+        }
     }
 }

@@ -103,6 +103,7 @@ namespace DeviceControl.Device
             int recordPageCount = 0;
 
             // 条件に合うデバイスを数え、対象ページ分を取得する
+            lock (deviceDict)
             foreach (Device device in deviceDict.Values)
             {
                 if (deviceType != null && !deviceType.Equals(device.DeviceInfo.device_type))
@@ -151,6 +152,7 @@ namespace DeviceControl.Device
         public static List<ErrorNotifyDto> GetErrorInfoList()
         {
             List<ErrorNotifyDto> errorInfoList = new List<ErrorNotifyDto>();
+            lock (deviceDict)
             foreach (Device device in deviceDict.Values)
             {
                 if (device.Status != 0 && device is DectMicDevice)
@@ -267,6 +269,7 @@ namespace DeviceControl.Device
 
         public static void DeleteGroupId(int groupId)
         {
+            lock (deviceDict)
             foreach (Device device in deviceDict.Values)
             {
                 lock (device.DeviceInfo.group_id_list)
@@ -292,6 +295,7 @@ namespace DeviceControl.Device
 
         public static void DeleteUserId(int userId)
         {
+            lock (deviceDict)
             foreach (Device device in deviceDict.Values)
             {
                 lock (device.DeviceInfo.user_id_list)

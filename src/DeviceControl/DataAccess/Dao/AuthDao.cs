@@ -39,6 +39,7 @@ namespace DeviceControl.DataAccess.Dao
                 bool value = Convert.ToBoolean(dbResult["access_right_settings"]);
                 rst.Add(key, value);
             }
+            dbResult.Close();
 
             return rst;
         }

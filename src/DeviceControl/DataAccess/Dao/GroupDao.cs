@@ -41,6 +41,7 @@ namespace DeviceControl.DataAccess.Dao
                 {
                     rst.Add(new GroupInfoDto(dr));
                 }
+                dr.Close();
             }
             return rst;
         }
@@ -64,6 +65,7 @@ namespace DeviceControl.DataAccess.Dao
                 {
                     rst.Add(new UnitSelectDto(dr));
                 }
+                dr.Close();
             }
             return rst;
         }
@@ -111,6 +113,7 @@ namespace DeviceControl.DataAccess.Dao
                 {
                     list.Add(new GroupInfoDto(dr));
                 }
+                dr.Close();
             }
 
             rst.record_count = this.getTablePageNum(query);
@@ -319,7 +322,7 @@ namespace DeviceControl.DataAccess.Dao
             catch (Exception ex)
             {
                 Log.Error("", ex);
-                rst = false;
+                throw;
             }
             return rst;
         }

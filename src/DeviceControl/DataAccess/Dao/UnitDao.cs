@@ -222,7 +222,7 @@ namespace DeviceControl.DataAccess.Dao
             catch (Exception e)
             {
                 Log.Error("", e);
-                result = false;
+                throw;
             }
 
             return result;
@@ -259,7 +259,7 @@ namespace DeviceControl.DataAccess.Dao
             catch (Exception e)
             {
                 Log.Error("", e);
-                result = false;
+                throw;
             }
 
             return result;

@@ -25,6 +25,9 @@ namespace DeviceControl.DataAccess.Dao
                 result = new LoginDto(Convert.ToInt32(readerLoginInfo["m_user_authority_id"]), 
                                       Convert.ToInt32(readerLoginInfo["m_user_id"]), 
                                       readerLoginInfo["login_id"].ToString());
+            }
+            if (readerLoginInfo != null)
+            {
                 readerLoginInfo.Close();
             }
 
@@ -48,6 +51,7 @@ namespace DeviceControl.DataAccess.Dao
                     //dto
                     arrayListData.Add(new UnitSelectDto(readerSelectedUnitList));
                 }
+                readerSelectedUnitList.Close();
             }
             
             return arrayListData;
@@ -83,6 +87,7 @@ namespace DeviceControl.DataAccess.Dao
                     arrayListData.Add(new UserSettingInfoDto(reader));
 
                 }
+                reader.Close();
             }
             listDto.record_count = getTablePageNum(query);
             listDto.record_list = arrayListData.ToArray();
@@ -201,7 +206,7 @@ namespace DeviceControl.DataAccess.Dao
             catch (Exception e)
             {
                 Log.Error("", e);
-                result = false;
+                throw;
             }
 
             return result;

@@ -52,6 +52,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 sqlcom.Connection = _con;
                 sqlcom.CommandText = sql;
 
+                using (sqlcom)
                 using (SQLiteDataReader reader = sqlcom.ExecuteReader())
                 if (reader.HasRows)
                 {

@@ -790,7 +790,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 				{
 					try
 					{
-						orgIpUdpClient.Client.Shutdown(SocketShutdown.Both);
+						if (orgIpUdpClient.Client.Connected) orgIpUdpClient.Client.Shutdown(SocketShutdown.Both);
 						orgIpUdpClient.Client.Close(5);
 						orgIpUdpClient.Client.Dispose();
 						orgIpUdpClient.Close();
@@ -939,8 +939,8 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
 				{
 					try
 					{
-						waitUpdateCompleteUdpClient.Client.Disconnect(false);
-						waitUpdateCompleteUdpClient.Client.Shutdown(SocketShutdown.Both);
+						if (waitUpdateCompleteUdpClient.Client.Connected) waitUpdateCompleteUdpClient.Client.Disconnect(false);
+						if (waitUpdateCompleteUdpClient.Client.Connected) waitUpdateCompleteUdpClient.Client.Shutdown(SocketShutdown.Both);
 						waitUpdateCompleteUdpClient.Client.Close(5);
 						waitUpdateCompleteUdpClient.Client.Dispose();
 						waitUpdateCompleteUdpClient.Close();
@@ -1044,8 +1044,8 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 {
                     try
                     {
-                        waitUpdateCompleteUdpClient.Client.Disconnect(false);
-                        waitUpdateCompleteUdpClient.Client.Shutdown(SocketShutdown.Both);
+                        if (waitUpdateCompleteUdpClient.Client.Connected) waitUpdateCompleteUdpClient.Client.Disconnect(false);
+                        if (waitUpdateCompleteUdpClient.Client.Connected) waitUpdateCompleteUdpClient.Client.Shutdown(SocketShutdown.Both);
                         waitUpdateCompleteUdpClient.Client.Close(5);
                         waitUpdateCompleteUdpClient.Client.Dispose();
                         waitUpdateCompleteUdpClient.Close();

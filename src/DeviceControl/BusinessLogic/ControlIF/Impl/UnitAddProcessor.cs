@@ -32,7 +32,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
             string regChar = @"[~!@#$%^&*()_+\\\|}{\]\[<>,.\/?`]";
             if (!string.IsNullOrEmpty(req.password))
             {
-                if (!Regex.IsMatch(req.password, @"[!-~]")
+                if (!Regex.IsMatch(req.password, @"^[!-~]+$")
                     || req.password.Length < 8
                     || req.password.Length > 16
                     || (!Regex.IsMatch(req.password, regLarge) || !Regex.IsMatch(req.password, regSmall) || !Regex.IsMatch(req.password, regNumber))

@@ -33,7 +33,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 string regSmall = @"[a-z]";
                 string regNumber = @"[0-9]";
                 string regChar = @"[~!@#$%^&*()_+\\\|}{\]\[<>,.\/?`]";
-                if (!Regex.IsMatch(req.password, @"[!-~]")
+                if (!Regex.IsMatch(req.password, @"^[!-~]+$")
                     || req.password.Length < 8
                     || req.password.Length > 16
                     || (!Regex.IsMatch(req.password, regLarge) || !Regex.IsMatch(req.password, regSmall) || !Regex.IsMatch(req.password, regNumber))

@@ -24,7 +24,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
                 {
                     command = req.command,
                     error_code = "eID_0002",
-                    error_prop = "UnitAdd.unit_name"
+                    error_prop = "UserAdd.login_id"
                 };
             }
             if (userDao.existUser(req.login_id, null))
@@ -39,7 +39,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl
             string regSmall = @"[a-z]";
             string regNumber = @"[0-9]";
             string regChar = @"[~!@#$%^&*()_+\\\|}{\]\[<>,.\/?`]";
-            if (!Regex.IsMatch(req.login_password, @"[!-~]")
+            if (!Regex.IsMatch(req.login_password, @"^[!-~]+$")
                 || req.login_password.Length < 8
                 || req.login_password.Length > 16
                 || (!Regex.IsMatch(req.login_password, regLarge) || !Regex.IsMatch(req.login_password, regSmall) || !Regex.IsMatch(req.login_password, regNumber))

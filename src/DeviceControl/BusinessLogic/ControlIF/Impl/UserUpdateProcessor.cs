@@ -38,7 +38,7 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl {
             // パスワード条件
             //  ・アルファベット大文字・小文字・数字・記号から、3種類以上を使用。
             //  ・8桁以上、16桁以内
-            if (!System.Text.RegularExpressions.Regex.IsMatch(requestCommand.login_password, "[!-~]") ||
+            if (!System.Text.RegularExpressions.Regex.IsMatch(requestCommand.login_password, "^[!-~]+$") ||
                 (requestCommand.login_password.Length < 8 || requestCommand.login_password.Length > 16) ||
                 (!System.Text.RegularExpressions.Regex.IsMatch(requestCommand.login_password, strUpper) ||
                  !System.Text.RegularExpressions.Regex.IsMatch(requestCommand.login_password, strLower) ||

@@ -24,6 +24,10 @@ namespace DeviceControl.BusinessLogic.ControlIF.Impl {
 
             Task task = new Task(doVersionUp);
             task.ContinueWith((t) => {
+                if (t.IsFaulted) {
+                    Log.Error("VersionUpdateProcessor.doVersionUp", t.Exception);
+                    notify(new ResponseErrorCommand() { command = requestCommand.command, type = "notify" });
+                }
                 notify = null;
                 requestCommand = null;
                 dataStatusCommand = null;
